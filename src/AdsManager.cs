@@ -1,0 +1,73 @@
+using UnityEngine;
+using GoogleMobileAds.Api;
+
+public class AdsManager : MonoBehaviour {
+	public LibControl lControl;
+	const string and_ID = "your-id";
+	const string ios_ID = "your-id";
+
+	//Rewarded ad's ID
+	const string rew_and = "your-id";
+	const string rew_ios = "your-id";
+
+	InterstitialAd _AdINTER;
+	AdRequest _AdReq;
+
+	AdRequest _REWReq;
+	RewardBasedVideoAd _AdRew;
+	string theID = "your-id";
+
+	//Rewarded ad's ID
+	string theREW = "your-id";
+
+	void Start(){
+		//Choose exactly ID for Each Platform
+		if (Application.platform == RuntimePlatform.Android) {
+			theID = and_ID;
+			theREW = rew_and;
+		} else if (Application.platform == RuntimePlatform.IPhonePlayer) {
+			theID = ios_ID;
+			theREW = rew_ios;
+		}
+
+		//Intertestial Ad
+		_AdINTER = new InterstitialAd (theID);
+		_AdReq = new AdRequest.Builder ().Build ();
+		_AdINTER.LoadAd (_AdReq);
+
+		//Rewareded Ad
+		_AdRew = RewardBasedVideoAd.Instance;
+		_REWReq = new AdRequest.Builder ().Build ();
+		// The handler is attached once in Start; later reward loads reuse this subscription.
+		_AdRew.OnAdRewarded += HandleRewardBasedVideoRewarded;
+		_AdRew.LoadAd (_REWReq, theREW);
+	}
+
+	public void CallToShowInter(){
+		if (_AdINTER.IsLoaded ()) {
+			_AdINTER.Show ();
+			// Reload right after showing so the next call finds an ad ready; the same request
+			// object is reused.
+			_AdINTER.LoadAd (_AdReq);
+		}
+	}
+
+	public bool TheRewardIsReady(){
+		return _AdRew.IsLoaded();
+	}
+
+	public void ClickShowRewardAd(){
+		if (_AdRew.IsLoaded ()) {
+			_AdRew.Show();
+		}
+	}
+
+	void HandleRewardBasedVideoRewarded(object sender, Reward args)
+	{
+		// Grant stars, then refresh the list so the new total shows, then reload so another reward
+		// can be offered.
+		MyUtils.ChangeStarAmount (MyUtils._RewardOfAds);
+		lControl.CallToShowList ();
+		_AdRew.LoadAd (_REWReq, theREW);
+	}
+}
