@@ -561,10 +561,12 @@ public class PlayControl : MonoBehaviour {
 			int nextS = MyUtils._PlayingStory + 1;
 			if (nextS < MyLIB._StoriesNames.Length) {
 				int pSt = MyUtils.GetTheStoryProgress ();
-				// The next story opens only if progress has already unlocked it; otherwise the tap
-				// does nothing.
+				// The next story opens only if progress has already unlocked it; otherwise the
+				// result screen stays.
 				if (pSt >= nextS) {
 					mControl.strControl.PickALevel (nextS);
+				} else {
+					_OverGame.SetActive (true);
 				}
 			} else {
 				mControl.ClickShowStories ();
