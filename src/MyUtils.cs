@@ -17,6 +17,7 @@ public class MyUtils
 	public static string _AmountStarKey = "AlLStarIHave";
 	public static int _PriceForASong = 5;
 	public static int _RewardOfAds = 8;
+	public static string _SongHost = "https://s3-ap-southeast-1.amazonaws.com/syromex/KpopFeeling/";
 
 
 	public static int _PlayingStory;
@@ -140,7 +141,7 @@ public class MyUtils
 		//prefix but is String!
 		string thePF = MyUtils._LibSongPrefix + theID.ToString ();
 
-		return "https://s3-ap-southeast-1.amazonaws.com/syromex/KpopFeeling/" + thePF + ".mp3";
+		return _SongHost + thePF + ".mp3";
 	}
 
 

@@ -18,8 +18,11 @@ public static class Game
 	const int framesAfterInput = 5;
 	static Camera camera;
 
+	/// <summary>The first argument, if any, is the song host's base address.</summary>
 	public static void Main (string[] args)
 	{
+		if (args.Length > 0)
+			MyUtils._SongHost = args [0].TrimEnd ('/') + "/";
 		Console.Write (Build ());
 		string line;
 		while (!Application.quitRequested && (line = Console.ReadLine ()) != null)

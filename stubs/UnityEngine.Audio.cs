@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using NLayer;
 
@@ -80,6 +81,8 @@ namespace UnityEngine
 	{
 		static readonly HttpClient http = new HttpClient ();
 		readonly string url;
+		/// <summary>Downloads under way: while there are any, the game clock keeps to real time.</summary>
+		internal static int downloading;
 		volatile bool done;
 		public bool isDone { get { return done; } }
 		public float progress { get; private set; }
@@ -92,7 +95,11 @@ namespace UnityEngine
 			if (url.StartsWith ("file://")) {
 				Fetch (() => Task.FromResult (File.ReadAllBytes ("/" + url.Substring (7).TrimStart ('/')))).Wait ();
 			} else {
-				Task.Run (() => Fetch (() => Download (url)));
+				Interlocked.Increment (ref downloading);
+				Task.Run (async () => {
+					await Fetch (() => Download (url));
+					Interlocked.Decrement (ref downloading);
+				});
 			}
 		}
 

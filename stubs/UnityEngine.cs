@@ -331,7 +331,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static bool quitRequested;
-		public static string persistentDataPath = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData), "rainy-rhythm");
+		public static string persistentDataPath = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "rainy-rhythm");
 #if UNITY_IOS
 		public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
 #else
@@ -399,6 +399,8 @@ namespace UnityEngine
 
 		public static void Frame ()
 		{
+			if (WWW.downloading > 0)
+				System.Threading.Thread.Sleep ((int)(frameStep * 1000));
 			frame++;
 			now += frameStep;
 			foreach (var g in GameObject.all.ToList ())

@@ -12,7 +12,7 @@ using Xunit;
 public abstract class SceneTest : IDisposable
 {
 	protected readonly string data = Directory.CreateTempSubdirectory ().FullName;
-	protected string screen;
+	protected string screen, shown = "";
 
 	protected SceneTest () { Application.persistentDataPath = data; }
 
@@ -25,14 +25,18 @@ public abstract class SceneTest : IDisposable
 		Do ("wait 1");
 	}
 
-	protected string Do (string line) { return screen = Game.Do (line); }
+	protected string Do (string line)
+	{
+		shown += screen = Game.Do (line);
+		return screen;
+	}
 
 	/// <summary>The screen line of that object, or null when it is not shown.</summary>
 	protected string Line (string name) { return screen.Split ('\n').FirstOrDefault (l => l.Contains ("/" + name + ": ")); }
 
 	protected static T Find<T> (string name) where T : Component { return GameObject.Find (name).GetComponent<T> (); }
 
-	public void Dispose () { Directory.Delete (data, true); }
+	public virtual void Dispose () { Directory.Delete (data, true); }
 }
 
 public class MenuTests : SceneTest
