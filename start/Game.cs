@@ -16,6 +16,7 @@ using UnityEngine.UI;
 public static class Game
 {
 	const int framesAfterInput = 5;
+	const string help = "? type Object.Method [n], tap X Y or wait S";
 	static Camera camera;
 
 	/// <summary>The first argument, if any, is the song host's base address.</summary>
@@ -186,7 +187,7 @@ public static class Game
 			else if (w [0] == "tap" && w.Length == 3)
 				Input.Tap (Number (w [1]), Number (w [2]));
 			else if (!click.Success)
-				Console.WriteLine ("? type Object.Method [n], tap X Y or wait S");
+				Console.WriteLine (help);
 			else if (GameObject.Find (click.Groups [1].Value) is GameObject target) {
 				int? n = click.Groups [3].Success ? int.Parse (click.Groups [3].Value) : (int?)null;
 				if (click.Groups [2].Value == "SetActive")
@@ -197,6 +198,8 @@ public static class Game
 				Console.WriteLine ("? nothing named " + click.Groups [1].Value + " is on screen");
 			for (int i = 0; i < frames && !Application.quitRequested; i++)
 				PlayerLoop.Frame ();
+		} catch (FormatException) {
+			Console.WriteLine (help);
 		} finally {
 			Console.SetOut (console);
 		}

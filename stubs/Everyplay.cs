@@ -8,8 +8,6 @@ public static class Everyplay
 	static bool recording;
 	static Dictionary<string, object> lastRecording;
 
-	public static bool IsRecording () { return recording; }
-
 	public static void StartRecording ()
 	{
 		recording = true;

@@ -13,11 +13,7 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
-	public class Reward : EventArgs
-	{
-		public string Type = "stars";
-		public double Amount = 1;
-	}
+	public class Reward : EventArgs { }
 
 	public class InterstitialAd
 	{

@@ -32,6 +32,7 @@ public class PlayTests : SceneTest
 			Do ("wait 0.1");
 		}
 		Assert.InRange (tapped, 4, 30);
+		Assert.NotNull (GameObject.Find ("TapFX"));
 		Assert.Equal ("OverGame/Percentage: 100%", Line ("Percentage"));
 		Assert.NotNull (Line ("Star3"));
 		Assert.Contains ("[Ads] interstitial shown", screen);

@@ -26,6 +26,5 @@ public class RecordTests : SceneTest
 		Do ("PlayControl.ClickPlay");
 		Do ("PlayControl.ClickPause");
 		Assert.Contains ("[Everyplay] recording stopped", Do ("PlayControl.ClickQuit"));
-		Assert.False (Everyplay.IsRecording ());
 	}
 }
