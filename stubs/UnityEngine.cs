@@ -113,7 +113,7 @@ namespace UnityEngine
 			}
 			g.transform = (Transform)map [transform];
 			g.transform.children = new List<Transform> ();
-			g.transform.parent = null;
+			g.transform.parentT = null;
 			g.transform.SetParent (parent, false);
 			foreach (var child in transform.children)
 				child.gameObject.CloneTree (g.transform, map);
