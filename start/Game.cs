@@ -179,8 +179,9 @@ public static class Game
 		var output = new StringWriter ();
 		Console.SetOut (output);
 		try {
-			string[] w = line.Trim ().Split (' ');
-			Match click = Regex.Match (line.Trim (), @"^(.+)\.(\w+)(?: (-?\d+))?$");
+			line = line.Trim ();
+			string[] w = line.Split (' ');
+			Match click = Regex.Match (line, @"^(.+)\.(\w+)(?: (-?\d+))?$");
 			int frames = framesAfterInput;
 			if (w [0] == "wait" && w.Length == 2)
 				frames = (int)Math.Round (Number (w [1]) / PlayerLoop.frameStep);

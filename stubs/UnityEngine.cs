@@ -160,7 +160,7 @@ namespace UnityEngine
 		public Vector3 localPosition;
 
 		public IEnumerator GetEnumerator () { return children.GetEnumerator (); }
-		public Transform parent { get { return parentT; } set { SetParent (value, true); } }
+		public Transform parent { get { return parentT; } }
 
 		public void SetParent (Transform p, bool worldPositionStays)
 		{
