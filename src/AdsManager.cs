@@ -46,8 +46,9 @@ public class AdsManager : MonoBehaviour {
 	public void CallToShowInter(){
 		if (_AdINTER.IsLoaded ()) {
 			_AdINTER.Show ();
-			// Reload right after showing so the next call finds an ad ready; the same request
-			// object is reused.
+			// A shown interstitial can't load again, so a new one is made and loaded right away
+			// for the next call; the same request object is reused.
+			_AdINTER = new InterstitialAd (theID);
 			_AdINTER.LoadAd (_AdReq);
 		}
 	}

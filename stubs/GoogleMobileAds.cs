@@ -1,5 +1,6 @@
 // Stand-in for the mobile ads SDK (GoogleMobileAds.Api): no ad network; a loaded ad is shown as
-// a log line and must be loaded again before it shows once more.
+// a log line and must be loaded again before it shows once more. An interstitial is single-use:
+// once shown, it loads no more.
 using System;
 using UnityEngine;
 
@@ -18,17 +19,17 @@ namespace GoogleMobileAds.Api
 	public class InterstitialAd
 	{
 		readonly string unitId;
-		bool loaded;
+		bool loaded, used;
 
 		public InterstitialAd (string adUnitId) { unitId = adUnitId; }
-		public void LoadAd (AdRequest request) { loaded = true; }
+		public void LoadAd (AdRequest request) { loaded = !used; }
 		public bool IsLoaded () { return loaded; }
 
 		public void Show ()
 		{
 			if (!loaded)
 				return;
-			loaded = false;
+			(loaded, used) = (false, true);
 			Debug.Log ("[Ads] interstitial shown (" + unitId + ")");
 		}
 	}

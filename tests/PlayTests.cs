@@ -61,6 +61,7 @@ public class PlayTests : SceneTest
 		Assert.Null (Line ("Percentage"));
 		Do ("wait 1.3");
 		Assert.Equal ("OverGame/Percentage: 0%", Line ("Percentage"));
+		Assert.Contains ("[Ads] interstitial shown", screen);
 	}
 
 	[Fact]
