@@ -15,6 +15,7 @@ public class AdsManager : MonoBehaviour {
 
 	AdRequest _REWReq;
 	RewardBasedVideoAd _AdRew;
+	bool _Rewarded;
 	string theID = "your-id";
 
 	//Rewarded ad's ID
@@ -63,12 +64,20 @@ public class AdsManager : MonoBehaviour {
 		}
 	}
 
+	void Update(){
+		if (_Rewarded) {
+			_Rewarded = false;
+			// Grant stars, then refresh the list so the new total shows, then reload so another reward
+			// can be offered.
+			MyUtils.ChangeStarAmount (MyUtils._RewardOfAds);
+			lControl.CallToShowList ();
+			_AdRew.LoadAd (_REWReq, theREW);
+		}
+	}
+
 	void HandleRewardBasedVideoRewarded(object sender, Reward args)
 	{
-		// Grant stars, then refresh the list so the new total shows, then reload so another reward
-		// can be offered.
-		MyUtils.ChangeStarAmount (MyUtils._RewardOfAds);
-		lControl.CallToShowList ();
-		_AdRew.LoadAd (_REWReq, theREW);
+		// The SDK may raise this off the main thread, so the reward is given on the next Update.
+		_Rewarded = true;
 	}
 }
