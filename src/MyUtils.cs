@@ -180,7 +180,7 @@ public class MyUtils
 		Vector2[] _New = _Origin;
 		for (int i = _New.Length - 1; i > 0; i--) {
 			// Randomize a number between 0 and i (so that the range decreases each time)
-			int rnd = UnityEngine.Random.Range (0, i);
+			int rnd = UnityEngine.Random.Range (0, i + 1);
 
 			// Save the value of the current i, otherwise it'll overright when we swap the values
 			Vector2 currentIndex = _New [i];
