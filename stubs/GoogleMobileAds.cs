@@ -1,6 +1,6 @@
 // Stand-in for the mobile ads SDK (GoogleMobileAds.Api): no ad network; a loaded ad is shown as
-// a log line and must be loaded again before it shows once more. An interstitial is single-use:
-// once shown, it loads no more.
+// a log line. A rewarded ad must be loaded again before it shows once more; an interstitial is
+// single-use: once shown, it loads no more.
 using System;
 using UnityEngine;
 
