@@ -81,8 +81,8 @@ public class LibControl : MonoBehaviour {
 		//create amount item same as out list songs
 		_AllItems = new GameObject[MyLIB._LIBNames.Length];
 
-		float ItW = _ItemPRF.GetComponent<RectTransform> ().rect.height;
-		float offH = ItW * 1.25f;
+		float ItH = _ItemPRF.GetComponent<RectTransform> ().rect.height;
+		float offH = ItH * 1.25f;
 
 		// Integer division: 34 songs / 4 = 8, plus one row gives 9 rows of offH each, plus 15
 		// padding.
