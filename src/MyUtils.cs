@@ -183,11 +183,11 @@ public class MyUtils
 			int rnd = UnityEngine.Random.Range (0, i + 1);
 
 			// Save the value of the current i, otherwise it'll overright when we swap the values
-			Vector2 currentIndex = _New [i];
+			Vector2 currentValue = _New [i];
 
 			// Now swap the values between the current i, and the random one
 			_New [i] = _New [rnd];
-			_New [rnd] = currentIndex;
+			_New [rnd] = currentValue;
 		}
 
 		return _New;
