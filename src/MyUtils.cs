@@ -95,9 +95,6 @@ public class MyUtils
 
 
 	public static bool ItNeedDownloaded(int theID){
-		//prefix but is String!
-		string thePF = MyUtils._LibSongPrefix + theID.ToString ();
-
 		bool itNeed = true;
 
 		//path to search song with same name like our ID
